@@ -197,7 +197,7 @@ public class InGameMenuHandler : MonoBehaviour
         highScoreEndingTextStyle = new GUIStyle();
 		highScoreEndingTextStyle.font=foundedItemsStyle.font;
 		highScoreEndingTextStyle.fontSize=28;
-        highScoreTextStyle.normal.textColor=new Color(1,0.47f,0.03f,1);
+        highScoreEndingTextStyle.normal.textColor=new Color(1,0.47f,0.03f,1);
         highScoreEndingTextStyle.alignment = TextAnchor.UpperCenter;
         highScoreEndingTextStyle.stretchWidth = true;
         highScoreEndingTextStyle.stretchHeight = false;
