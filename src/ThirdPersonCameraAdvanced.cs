@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the main camera behind and above the player, looking at it, every frame unless the camera
-/// movement is locked, as during the intro camera flight.
+/// movement is locked, as during the intro camera flight. "Behind" keeps the camera's own heading, so
+/// the controls, which follow the camera, stay steady while the player turns.
 /// </summary>
 public class ThirdPersonCameraAdvanced : MonoBehaviour {
 
@@ -19,7 +20,9 @@ public class ThirdPersonCameraAdvanced : MonoBehaviour {
 		}
 
 		Transform cameraTransform = Camera.main.transform;
-		cameraTransform.position = transform.position - transform.forward * distance + Vector3.up * height;
+		Vector3 heading = cameraTransform.forward;
+		heading.y = 0;
+		cameraTransform.position = transform.position - heading.normalized * distance + Vector3.up * height;
 		cameraTransform.LookAt(transform);
 	}
 
