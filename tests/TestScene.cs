@@ -15,6 +15,12 @@ public abstract class TestScene
 {
 	protected TestScene()
 	{
+		NewGame();
+	}
+
+	/// <summary>An empty scene, no saved progress, the game's singletons made anew.</summary>
+	protected static void NewGame()
+	{
 		Host.Reset();
 		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", null);
 		PlayerPrefs.DeleteAll();
