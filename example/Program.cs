@@ -144,8 +144,9 @@ public static class Program
 		Add<EraSound>(player).AudioClips = new[] { Sound("bonus"), Sound("unused"), Sound("fire"), Sound("jump"), Sound("key") };
 		Add<ThirdPersonCameraAdvanced>(player);
 		Add<TrailRenderer>(player).enabled = false;
-		GameObject foot = new GameObject("Foot");
+		GameObject foot = Box("Foot", new Vector3(0, 0.1f, 0), new Vector3(0.5f, 0.2f, 0.5f), true);
 		foot.transform.parent = player.transform;
+		Add<Rigidbody>(foot).isKinematic = true;
 		Add<FootEffectController>(foot).Sparkles02Prefab = Host.Prefab("Sparkles");
 
 		GameObject camera = new GameObject("Main Camera");
