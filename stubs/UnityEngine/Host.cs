@@ -110,6 +110,8 @@ namespace UnityEngine
 			Platform = RuntimePlatform.LinuxPlayer;
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
 			Time.timeScale = 1;
+			RenderSettings.fogDensity = 0;
+			RenderSettings.fogColor = new Color();
 			SetScreen(1280, 800);
 			Array.Clear(LayerNames, 0, LayerNames.Length);
 			LayerNames[0] = "Default";
