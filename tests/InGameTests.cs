@@ -38,6 +38,23 @@ public class InGameTests : TestScene
 	}
 
 	[Fact]
+	public void ScriptsAddedToBareObjectsRunAsTheSerializerLeavesThem()
+	{
+		SettingsManager.Instance.SaveSetting(SettingsKeyEnum.BackgroundSoundsEnabled, false);
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		Add<InGameMenuHandler>(camera);
+		GameEndingController exit = Add<GameEndingController>(new GameObject("Exit"));
+		Add<ThirdPersonControllerAdvanced>(new GameObject("Walker"));
+		Host.Run(1);
+		Assert.Empty(Host.Errors);
+		Assert.NotNull(camera.GetComponent<Camera>());
+		Assert.NotNull(exit.GetComponent<BoxCollider>());
+		Assert.Equal("", exit.SettingsStoryEnding.LoadScene);
+		Assert.Empty(exit.enableGOSimpleFinish);
+	}
+
+	[Fact]
 	public void LavaShowsTheDeathScreenAfterTheDieClipAndTimeRunningOutShowsTimeUp()
 	{
 		LoadExampleLevel();
