@@ -78,7 +78,7 @@ public static class Program
 		Console.WriteLine("errors: " + Host.Errors.Count);
 	}
 
-	static T Add<T>(GameObject go) where T : Component
+	public static T Add<T>(GameObject go) where T : Component
 	{
 		return (T)go.AddComponent(typeof(T));
 	}
@@ -93,7 +93,7 @@ public static class Program
 		return new AudioClip { name = name };
 	}
 
-	static GameObject Box(string name, Vector3 position, Vector3 size, bool trigger)
+	public static GameObject Box(string name, Vector3 position, Vector3 size, bool trigger)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.position = position;

@@ -3,6 +3,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 public class ScoreTests : TestScene
 {

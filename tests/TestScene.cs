@@ -8,6 +8,7 @@ using System.Net.Http;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -41,18 +42,6 @@ public abstract class TestScene
 
 	protected static List<string> Labels() { return Host.Drawn.Where(d => d.Text != null).Select(d => d.Text).ToList(); }
 	protected static List<string> Textures() { return Host.Drawn.Where(d => d.Text == null).Select(d => d.Texture).ToList(); }
-
-	protected static T Add<T>(GameObject go) where T : Component { return (T)go.AddComponent(typeof(T)); }
-
-	protected static GameObject Box(string name, Vector3 position, Vector3 size, bool trigger)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = position;
-		BoxCollider box = Add<BoxCollider>(go);
-		box.size = size;
-		box.isTrigger = trigger;
-		return go;
-	}
 
 	/// <summary>A bare player that the scripts find by its tag, moved by its CharacterController.</summary>
 	protected static GameObject Walker(Vector3 position)
