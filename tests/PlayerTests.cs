@@ -36,10 +36,12 @@ public class PlayerTests : TestScene
 		Assert.NotNull(GameObject.Find("Projectile(Clone)"));
 		Assert.Equal(new[] { "jump", "fire" }, Host.Sounds.FindAll(s => s == "jump" || s == "fire"));
 
-		Host.PressKey(KeyCode.Escape);
-		Host.Frame(1f / 30);
 		AAJoyStickController stick = GameObject.Find("JoyStick").GetComponent<AAJoyStickController>();
 		Drag(4, 100, 100, TouchPhase.Began);
+		Drag(4, 100, 150, TouchPhase.Moved);
+		Assert.Equal(0.5f, stick.outputXY.y, 2);
+		Host.PressKey(KeyCode.Escape);
+		Drag(4, 100, 200, TouchPhase.Moved);
 		Drag(4, 100, 200, TouchPhase.Moved);
 		Assert.Equal(Vector2.zero, stick.outputXY);
 	}
