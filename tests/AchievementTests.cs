@@ -26,11 +26,8 @@ public class AchievementTests : TestScene
 	{
 		GameObject menu = new GameObject("Main Menu");
 		Add<MainMenuGUI>(menu);
-		LoadExampleLevel();
+		CompleteRound();
 		Assert.Equal(1, PlayerPrefs.GetFloat(SettingsManager.ACHIEVEMENT_SAVE_ACHIEVEMENT_CURRENT_VALUE + "BigFan", 0));
-		Host.SetAxis("Vertical", 1);
-		while (!Labels().Contains("New Highscore") && Time.time < 30)
-			Host.Frame(1f / 30);
 
 		Assert.True(Unlocked("HowToJump"));
 		Assert.True(Unlocked("HowToShot"));

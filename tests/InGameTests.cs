@@ -132,9 +132,7 @@ public class InGameTests : TestScene
 		Host.SetAxis("Vertical", 1);
 		Host.Run(4);
 		Assert.Contains("Founded Keys: 1 / 3", Labels());
-		float started = 2f / 30;
-		while (!Labels().Contains("New Highscore") && Time.time < 30)
-			Host.Frame(1f / 30);
+		FramesUntil(() => Labels().Contains("New Highscore"), 30);
 
 		int score = ScoreHandler.Instance.GetHighScoreForLevel("01_01").HighScore;
 		Assert.InRange(score, ScoreHandler.CalculateScore(180, 20), ScoreHandler.CalculateScore(180, 5));
@@ -145,7 +143,6 @@ public class InGameTests : TestScene
 		Assert.True(SettingsManager.Instance.IsLevelUnlocked("01_01"));
 		Assert.Null(GameObject.Find("Key1"));
 		Assert.False(Player.GetComponent<JoyStickController>().GetCurrentJumpPad().enabled);
-		Assert.True(started < Time.time);
 	}
 
 	[Fact]
@@ -153,11 +150,9 @@ public class InGameTests : TestScene
 	{
 		LoadExampleLevel();
 		Host.SetAxis("Vertical", 1);
-		while (!Labels().Contains("Founded Keys: 1 / 3") && Time.time < 10)
-			Host.Frame(1f / 30);
+		FramesUntil(() => Labels().Contains("Founded Keys: 1 / 3"), 10);
 		Player.transform.position = new Vector3(0, 1, 5);
-		while (Player.transform.position.z < 12 && Time.time < 20)
-			Host.Frame(1f / 30);
+		FramesUntil(() => Player.transform.position.z >= 12, 20);
 		Assert.Contains("Founded Keys: 1 / 3", Labels());
 
 		Host.SetAxis("Vertical", 0);
@@ -189,8 +184,7 @@ public class InGameTests : TestScene
 		Host.Run(0.5f);
 		Assert.False(Player.GetComponent<FinalEndingEraAnimator>().enabled);
 		Host.SetAxis("Vertical", 1);
-		while (!GameObject.Find("Explosion") && Time.time < 30)
-			Host.Frame(1f / 30);
+		FramesUntil(() => GameObject.Find("Explosion"), 30);
 
 		Host.Run(3.5f);
 		Assert.True(Player.GetComponent<FinalEndingEraAnimator>().enabled);

@@ -7,14 +7,6 @@ using static Program;
 
 public class ScoreTests : TestScene
 {
-	static void CompleteRound(float runUntil)
-	{
-		LoadExampleLevel();
-		Host.SetAxis("Vertical", 1);
-		while (!Labels().Contains("Your Score") && !Labels().Contains("New Highscore") && Time.time < runUntil)
-			Host.Frame(1f / 30);
-	}
-
 	[Fact]
 	public void RoundsAreRankedByTheScoreServerAmongAllPlayers()
 	{
@@ -22,12 +14,12 @@ public class ScoreTests : TestScene
 		Task serving = server.Serve();
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port);
 		string first = SettingsManager.Instance.GetPlayerID();
-		CompleteRound(30);
+		CompleteRound();
 		RunUntil(() => Labels().Contains("Global Rank: #1"));
 
 		SettingsManager.Instance.SaveStringSetting(SettingsKeyEnum.PlayerUniqueID, "second");
 		Host.HoldKey(KeyCode.LeftShift, true);
-		CompleteRound(Time.time + 30);
+		CompleteRound();
 		RunUntil(() => Labels().Contains("Global Rank: #1"));
 		Assert.Contains("New Highscore", Labels());
 
@@ -40,7 +32,7 @@ public class ScoreTests : TestScene
 	[Fact]
 	public void WithoutAScoreServerTheRankStaysEmptyAndOnlyAnErrorIsLogged()
 	{
-		CompleteRound(30);
+		CompleteRound();
 		RunUntil(() => Host.Errors.Count > 0);
 		Host.Run(1);
 		Assert.Contains("Global Rank: #", Labels());
@@ -56,7 +48,7 @@ public class ScoreTests : TestScene
 		Assert.Equal(0, ScoreHandler.CalculateScore(180, 180));
 
 		PlayerPrefs.SetInt("highscore_01_01", 99999);
-		CompleteRound(30);
+		CompleteRound();
 		Assert.Contains("Your Score", Labels());
 		Assert.Contains("Highscore: 99999", Labels());
 		Assert.Equal(99999, PlayerPrefs.GetInt("highscore_01_01", 0));

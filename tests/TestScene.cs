@@ -61,6 +61,22 @@ public abstract class TestScene
 		return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(target);
 	}
 
+	/// <summary>Runs frames until the condition holds or the game's clock reaches the limit.</summary>
+	protected static void FramesUntil(Func<bool> condition, float timeLimit)
+	{
+		while (!condition() && Time.time < timeLimit)
+			Host.Frame(1f / 30);
+	}
+
+	/// <summary>Loads the example's level and walks straight on, over the keys into the exit, until the round-complete screen shows.</summary>
+	protected static void CompleteRound()
+	{
+		float timeLimit = Time.time + 30;
+		LoadExampleLevel();
+		Host.SetAxis("Vertical", 1);
+		FramesUntil(() => Labels().Contains("Your Score") || Labels().Contains("New Highscore"), timeLimit);
+	}
+
 	/// <summary>Runs frames until the condition holds, for at most some seconds of real time (downloads run in it).</summary>
 	protected static void RunUntil(Func<bool> condition)
 	{
