@@ -97,6 +97,7 @@ public class PropTests : TestScene
 		lever.TriggerLeaveAnimation = "up";
 		Host.Frame(1f / 30);
 		Assert.False(stoneBody.useGravity);
+		Assert.Equal(Vector3.zero, stoneBody.velocity);
 		Assert.False(particles.activeSelf);
 		Assert.True(rockBody.isKinematic);
 		Assert.Equal(0, mill.GetComponent<Animation>()["turn"].speed);
@@ -104,9 +105,11 @@ public class PropTests : TestScene
 		Visit(0);
 		Assert.False(wall.GetComponent<Collider>().enabled);
 		Assert.True(gate.GetComponent<Animation>().IsPlaying("open"));
+		Assert.Equal(Vector3.zero, stone.transform.position);
 		Visit(5);
 		Assert.True(wall.GetComponent<Collider>().enabled);
 		Assert.True(stoneBody.useGravity);
+		Assert.True(stone.transform.position.y < 0);
 		Visit(10);
 		Assert.True(particles.activeSelf);
 		Assert.False(rockBody.isKinematic);

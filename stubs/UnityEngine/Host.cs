@@ -1,5 +1,5 @@
 // Stand-in for the Unity 4 engine (UnityEngine): the host's side. It runs the scripts' lifecycle one
-// frame at a time (physics and its messages, Start, Update, invokes and coroutines, OnGUI,
+// frame at a time (Start, physics and its messages, Update, invokes and coroutines, OnGUI,
 // destruction, a pending level load), takes the input for the next frame and keeps what the game
 // showed: the last OnGUI pass, the log and its errors, sounds played and calls to the Android side.
 using System;
@@ -154,8 +154,6 @@ namespace UnityEngine
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
 
-			Physics.Step();
-
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (!mb.started && mb.awoken)
@@ -164,6 +162,7 @@ namespace UnityEngine
 					Call(mb, "Start", null);
 				}
 			}
+			Physics.Step();
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.started)
