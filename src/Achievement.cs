@@ -127,6 +127,7 @@ public class Achievement
 		
 		m_IsAchievementUnlocked = false;
 		m_NeededValue = GetNeededValue();
+		CurrentValue = 0;
 	}
 		
 	/// <summary>

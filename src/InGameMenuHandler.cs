@@ -785,6 +785,7 @@ public class InGameMenuHandler : MonoBehaviour
 	
 	void ButtonClickContinue()
 	{
+		PlayBackgroundMusic(0);
 		ResetMenuAnimation();
 	}
 	

@@ -410,7 +410,7 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(time);
 		isAlreadyDead = true;			
-		// verticalSpeed is the value at the moment the wait ends, not at the moment of death.
+		// verticalSpeed is no longer updated after death, so a fatal fall hands over its landing speed.
 		currentInGameMenuHandler.setDied(deathType, verticalSpeed);
 	}
  
@@ -608,7 +608,8 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 					deathType = DeathTypeEnum.FallToHigh;
 					isDied = true;					
 				}
-				verticalSpeed = 0.0f;
+				else
+					verticalSpeed = 0.0f;
 			}
 			else{					
 				verticalSpeed -= gravity * Time.deltaTime;

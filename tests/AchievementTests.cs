@@ -95,6 +95,29 @@ public class AchievementTests : TestScene
 	}
 
 	[Fact]
+	public void BunnyHopNeedsItsFiftyJumpsWithinOneTry()
+	{
+		LoadExampleLevel();
+		Jump(30);
+		Host.Run(181);
+		Host.Click(50, 150);
+		Host.Run(0.1f);
+		Jump(20);
+		Assert.False(Unlocked("BunnyHop"));
+		Jump(30);
+		Assert.True(Unlocked("BunnyHop"));
+	}
+
+	static void Jump(int times)
+	{
+		for (int i = 0; i < times; i++)
+		{
+			Host.PressButton("Jump");
+			Host.Frame(1f / 30);
+		}
+	}
+
+	[Fact]
 	public void ExplosionsUnlockWhenAllOrTwoWithinASecondAreBlownUp()
 	{
 		AchievementController controller = AchievementController.Instance;

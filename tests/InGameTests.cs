@@ -22,6 +22,7 @@ public class InGameTests : TestScene
 		Host.Run(0.1f);
 		Assert.Contains("Founded Keys: 0 / 3", Labels());
 		Assert.Equal(1, Time.timeScale);
+		Assert.True(Camera.main.audio.isPlaying);
 
 		InGameMenuHandler before = Menu;
 		Host.PressKey(KeyCode.Escape);

@@ -61,16 +61,25 @@ public class PlayerTests : TestScene
 	}
 
 	[Fact]
-	public void AFallFromTooHighKillsOnLanding()
+	public void AFallFromTooHighKillsOnLandingAndOneFromVeryHighIsReportedAsSuch()
 	{
+		SettingsManager.Instance.SaveSetting(SettingsKeyEnum.EnableAchievements, true);
 		LoadExampleLevel();
 		Player.transform.position = new Vector3(0, 8, 0);
 		Host.Run(1);
 		Assert.DoesNotContain("Restart", Labels());
-		Player.transform.position = new Vector3(0, 20, 0);
+		Player.transform.position = new Vector3(0, 16, 0);
 		Host.Run(5);
 		Assert.Contains("Restart", Labels());
 		Assert.DoesNotContain("Continue", Labels());
+		Assert.Equal(1, PlayerPrefs.GetFloat(SettingsManager.ACHIEVEMENT_SAVE_ACHIEVEMENT_CURRENT_VALUE + "Climber", 0));
+		Assert.Equal(0, PlayerPrefs.GetInt(SettingsManager.ACHIEVEMENT_SAVE_ACHIEVEMENT_IS_UNLOCKED + "FlyWithoutParachute", 0));
+
+		Host.Click(50, 150);
+		Host.Run(0.1f);
+		Player.transform.position = new Vector3(0, 61, 0);
+		Host.Run(5);
+		Assert.Equal(1, PlayerPrefs.GetInt(SettingsManager.ACHIEVEMENT_SAVE_ACHIEVEMENT_IS_UNLOCKED + "FlyWithoutParachute", 0));
 	}
 
 	[Fact]
