@@ -46,7 +46,11 @@ public class ActivateMovingObjectsAndRBLaunchers : MonoBehaviour {
 		if(ActivateOnlyMovement){
 			return;
 		}
-		// Any object staying in the trigger, of any tag, puts it back to its original height.
+		// The player standing on it keeps it pushed; any other object staying in the trigger puts
+		// it back to its original height.
+		if(other.tag == "Player"){
+			return;
+		}
 		transform.position = new Vector3(transform.position.x, originalYPos, transform.position.z);
 	}
  

@@ -38,7 +38,13 @@ public class GameEndingController : MonoBehaviour
 			return;
 		}
 
-		// Nothing stops a second entry from starting the ending again.
+		// A second entry does not start the ending again.
+		if (_isEndingStarted)
+		{
+			return;
+		}
+		_isEndingStarted = true;
+
 		if (!IsFinalLevelGroupEnding)
 		{
 			animateDefaultEndingObjects();
@@ -51,6 +57,7 @@ public class GameEndingController : MonoBehaviour
     }
 
 	private bool    _areDebugChangesSet;
+	private bool    _isEndingStarted;
 
 	/// <summary>
 	/// When the story setting's simulate flag is set, it runs the final ending once without the

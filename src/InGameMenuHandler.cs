@@ -226,7 +226,6 @@ public class InGameMenuHandler : MonoBehaviour
 		currentScore=ScoreHandler.Instance.GetHighScoreForLevel(currentLevelName);
 		
 		//Init RoundCompleted Rects
-		GUI.Label(HUDRoundCompletedRectHighScoreSecond,currentScore.CurrentScore.ToString(),highScoreEndingContentTextStyle);
 		// Centres a 256-wide panel in the area to the right of the quarter-width side menu. On a
 		// 1280-wide screen this gives 320 + 480 - 128 = 672.
 		HUDRoundCompletedRectPosXMain=menuOffsetX+Screen.width/4+(Screen.width-Screen.width/4)/2-128;
@@ -395,10 +394,10 @@ public class InGameMenuHandler : MonoBehaviour
 	void Update ()
 	{
 		// While the intro flight runs, the rest of Update is skipped: no pause key, no timer, no
-		// score. Elapsed time still jumps by the whole flight length on the first frame after it,
-		// because lastRecordedSecond was set in Start.
+		// score. lastRecordedSecond follows the clock, so the flight does not count against the level.
 		if(IsStartupEffectRunning)
 		{
+			lastRecordedSecond=Time.time;
 			if(!IsItweenAnimationIsRunning)
 			{	
 				
@@ -424,9 +423,9 @@ public class InGameMenuHandler : MonoBehaviour
 		if(!isEnabled)
 			return;
 	
-		// The pause toggle is ignored once the player has died or finished. Time-up is not in this
-		// check, so the key can still toggle the time-up screen.
+		// The pause toggle is ignored once the player has died, run out of time or finished.
 		if(isDied==false
+			&& isTimeUp==false
 			&& isRoundCompleted==false)
 		{
 		if(Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu) 
@@ -831,6 +830,8 @@ public class InGameMenuHandler : MonoBehaviour
 		// again.
 		menuOffsetX=0f;
 		Time.timeScale=1;
+		// The time the menu was open is not counted against the level.
+		lastRecordedSecond=Time.time;
 	}
 	
 	bool playerIsDead()

@@ -102,6 +102,7 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
  
 	private bool isDied = false;
 	private bool isAlreadyDead = false;
+	private bool isDying = false;
  
 	/*
 	 * Character controller object to move the character.
@@ -294,8 +295,8 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 			return;
 		} 	
  
-		// die() runs every frame until WaitThenSetDied sets isAlreadyDead, and its coroutine is
-		// started again each frame.
+		// die() runs every frame until WaitThenSetDied sets isAlreadyDead; isDying starts its
+		// coroutine once.
 		if(isDied) {
 			die();
 			return;
@@ -393,12 +394,18 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
  
 		//Crossfade to the die animation.
  
-		if(_animation && !isAlreadyDead) {
+		if(_animation && !isAlreadyDead && !isDying) {
+			isDying = true;
 			_animation.CrossFade(diePoseAnimation.name);
  
 			// The dead state and menu are delayed by the clip length so the whole death animation
 			// plays first.
 			StartCoroutine(WaitThenSetDied(base.animation[diePoseAnimation.name].length));
+		}
+		else if(!_animation && !isDying) {
+			// Without animations there is no clip to wait for.
+			isDying = true;
+			StartCoroutine(WaitThenSetDied(0));
 		}
 	}
  
@@ -570,10 +577,14 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 			if(HasExtraSpeed){
 				_characterState = CharacterState.Running;
 			}
+			// A jump keeps its state, set in DidJump, until DidLand.
+			if(jumping){
+				_characterState = CharacterState.Jumping;
+			}
  
  
 			// Lerp the speed of the character.
-		if(moveSpeed <= 0.1 && moveSpeed != 0){
+		if(moveSpeed <= 0.1 && tS < moveSpeed){
 			moveSpeed = 0;
 		}else{
 				moveSpeed = Mathf.Lerp(moveSpeed, tS, smoothing);
@@ -923,7 +934,9 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 		// Control returns only when ResetPittyAnimationToIdle finishes after the clip length.
 		isControllable = false;
  
-		_animation.CrossFade(PittyAnimationNew.name);
+		if(_animation){
+			_animation.CrossFade(PittyAnimationNew.name);
+		}
  
 		StartCoroutine(ResetPittyAnimationToIdle());
 	}
@@ -936,7 +949,9 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 		yield return new WaitForSeconds(PittyAnimationNew.length);					
 		isControllable = true;
 		isPityAnimationPlaying = false;
-		_animation.CrossFade(idleAnimation.name);
+		if(_animation){
+			_animation.CrossFade(idleAnimation.name);
+		}
 	}
  
 	/// <summary>

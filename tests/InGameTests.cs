@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Program;
@@ -10,6 +13,7 @@ public class InGameTests : TestScene
 	{
 		LoadExampleLevel();
 		Host.Run(1);
+		Assert.Empty(Host.Errors);
 		Assert.Contains("Time Left", Labels());
 		Assert.Contains("HighScore:  N/A", Labels());
 		Assert.Contains("Founded Keys: 0 / 3", Labels());
@@ -63,6 +67,9 @@ public class InGameTests : TestScene
 		Host.SetAxis("Horizontal", 1);
 		Host.Run(2.5f);
 		Assert.DoesNotContain("diedTextTexture", Textures());
+		ThirdPersonControllerAdvanced controller = Player.GetComponent<ThirdPersonControllerAdvanced>();
+		IList coroutines = (IList)typeof(Host).GetField("coroutines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Assert.Single(coroutines.Cast<object>(), c => Field(c, "owner") == controller);
 		Host.Run(2.5f);
 		Assert.Contains("diedTextTexture", Textures());
 		Assert.Equal(new[] { "Restart", "Main Menu" }, Labels().FindAll(l => l == "Continue" || l == "Restart" || l == "Main Menu"));
@@ -73,6 +80,10 @@ public class InGameTests : TestScene
 		Assert.DoesNotContain("timeUpTexture", Textures());
 		Host.Run(2);
 		Assert.Contains("timeUpTexture", Textures());
+		Host.PressKey(KeyCode.Escape);
+		Host.Run(1);
+		Assert.Contains("timeUpTexture", Textures());
+		Assert.Single((IList)Field(AchievementController.Instance, "LevelsFailed"));
 	}
 
 	[Fact]
@@ -122,6 +133,7 @@ public class InGameTests : TestScene
 
 		Host.Run(2.5f);
 		Assert.True(hidden.activeSelf);
+		Assert.True(Host.Drawn.Find(d => d.Texture == "guiTextureCurrentTimeSlider").Rect.width > 245);
 		Assert.Null(Camera.main.GetComponent<FastBloom>());
 		Assert.Equal(Player.transform.position.z - 7, Camera.main.transform.position.z, 1);
 	}

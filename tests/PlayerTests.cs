@@ -28,6 +28,8 @@ public class PlayerTests : TestScene
 		{
 			Host.Frame(1f / 30);
 			highest = System.Math.Max(highest, Player.transform.position.y);
+			if (i == 3)
+				Assert.True(Player.GetComponent<Animation>().IsPlaying("jump"));
 		}
 		Assert.True(highest > 1.2f);
 		Assert.True(AchievementController.Instance.HasJumped);

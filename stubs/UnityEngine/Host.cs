@@ -174,11 +174,13 @@ namespace UnityEngine
 			Drawn.Clear();
 			GUI.color = Color.white;
 			GUI.matrix = Matrix4x4.identity;
+			Event.current = new Event { type = EventType.Repaint };
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.started)
 					Call(mb, "OnGUI", null);
 			}
+			Event.current = null;
 
 			foreach (KeyValuePair<Object, float> pending in pendingDestroys.ToArray())
 			{

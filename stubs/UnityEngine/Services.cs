@@ -257,7 +257,17 @@ namespace UnityEngine
 	public class GUISkin : Object { }
 	public class Font : Object { }
 
-	/// <summary>Draws nothing: each call is kept in Host.Drawn, a label with its style's text colour.</summary>
+	public enum EventType { Repaint }
+
+	/// <summary>The GUI event being handled: one repaint event a frame, set by the host while OnGUI runs and null otherwise.</summary>
+	public sealed class Event
+	{
+		public EventType type;
+		public static Event current { get; internal set; }
+	}
+
+	/// <summary>Draws nothing: each call is kept in Host.Drawn, a label with its style's text colour.
+	/// As in the engine, a call outside OnGUI throws.</summary>
 	public static class GUI
 	{
 		public static Color color = Color.white;
@@ -268,13 +278,21 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) { Label(position, text, null); }
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
+			CheckOnGUI();
 			Host.Drawn.Add(new Drawn { Text = text, Rect = position, Color = style == null ? color : style.normal.textColor });
 		}
 
 		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
 		{
+			CheckOnGUI();
 			Host.Drawn.Add(new Drawn { Texture = image == null ? null : image.name, Rect = position, Color = color });
+		}
+
+		static void CheckOnGUI()
+		{
+			if (Event.current == null)
+				throw new ArgumentException("You can only call GUI functions from inside OnGUI.");
 		}
 	}
 
