@@ -44,7 +44,7 @@ public class BarelExplosion : MonoBehaviour
 	/// </summary>
 	private void Start()
     {		
-		Font STXingkai = (Font)Resources.Load("Fonts/Cookies_Middle.ttf");
+		Font STXingkai = (Font)Resources.Load("Fonts/Cookies_Middle");
 				
 		//build effect texture
 		if(ExtraEffect!=null)
@@ -79,7 +79,6 @@ public class BarelExplosion : MonoBehaviour
 		if((!string.IsNullOrEmpty(DistoryAutoOnHitTag))&&(other.tag == DistoryAutoOnHitTag))
 		{
 			//if another DistoryAutoOnHitTag object hits===> distory object without bonus
-			isDestroyed = true;
 			cachedEffect.transform.position = transform.position;
 			cachedEffect.transform.rotation = transform.rotation;
 			Destroy(gameObject,0.3f);

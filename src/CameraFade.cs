@@ -77,6 +77,9 @@ public class CameraFade : MonoBehaviour
 	
 	private void fade ()
 	{
+		// OnGUI runs for layout and input events too; the fade moves on the repaint event alone.
+		float fadeStep = Event.current.type == EventType.Repaint ? Time.deltaTime : 0f;
+		
 		// change alha color of the label to fade object
 		if (isFadeToBlackEnabled) {
 			// The black fade stops at full alpha, reloading the level only if a reload was
@@ -98,7 +101,7 @@ public class CameraFade : MonoBehaviour
 			}
 			
 			// Alpha rises by deltaTime/7, so black is reached after about seven seconds.
-			dieAlphaFadeValue += Mathf.Clamp01 (Time.deltaTime / 7f);
+			dieAlphaFadeValue += Mathf.Clamp01 (fadeStep / 7f);
 			GUI.color = new Color (0f, 0f, 0f, dieAlphaFadeValue);
 			GUI.DrawTexture (new Rect (0, 0, Screen.width, Screen.height), fadeTexture);
 		}
@@ -111,7 +114,7 @@ public class CameraFade : MonoBehaviour
 			
 			// Alpha falls by deltaTime/3, about three seconds from full to clear. Colour
 			// components above 1 act as white.
-			dieAlphaFadeValue -= Mathf.Clamp01 (Time.deltaTime / 3f);
+			dieAlphaFadeValue -= Mathf.Clamp01 (fadeStep / 3f);
 			GUI.color = new Color (255f, 255f, 255f, dieAlphaFadeValue);
 			GUI.DrawTexture (new Rect (0, 0, Screen.width, Screen.height), fadeTexture);
 		}

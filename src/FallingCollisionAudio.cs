@@ -37,10 +37,10 @@ public class FallingCollisionAudio : MonoBehaviour
 		{
 			if (contact.otherCollider.tag == PlayOnHitTag)
 			{
-				// Set before playing; later contacts in this same collision can still play it
-				// again.
+				// Played at the first matching contact only.
 				soundAlreadyPlayed = true;
 				AudioSource.PlayClipAtPoint(SoundToPlayOnCollision, contact.point);
+				break;
 			}
 		}
 	}

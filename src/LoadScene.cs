@@ -47,10 +47,12 @@ public class LoadScene : MonoBehaviour {
         {
             SceneLoaderEngine engine = (SceneLoaderEngine)latestGameObject.GetComponent(typeof(SceneLoaderEngine));
             AsyncOperation async = Application.LoadLevelAsync(engine.getLevelNameToLoad());
-			// Progress is read once here, so the label shows the value at the moment the load
-			// began.
-			LoadProgress = async.progress;
-            yield return async;
+			// Progress, a fraction, is read each frame as a percentage until the load is done.
+			while (!async.isDone)
+			{
+				LoadProgress = async.progress * 100;
+				yield return null;
+			}
         }
     }
 	

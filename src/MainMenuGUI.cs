@@ -322,7 +322,10 @@ public class MainMenuGUI : MonoBehaviour
                         else if (buttonHowToDefaultRect.Contains(new Vector2(touch.position.x,
                                         Screen.height - touch.position.y)))
                         {
-                            clickGameCenter();
+                            if (IsGooglePlusButtonEnabled)
+                            {
+                                clickGameCenter();
+                            }
                             return;
                         }
 
@@ -393,6 +396,7 @@ public class MainMenuGUI : MonoBehaviour
         if (!loadLevelClicked)
         {
             Application.LoadLevel("howto");
+            loadLevelClicked = true;
         }
     }
 

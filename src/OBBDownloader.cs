@@ -151,7 +151,13 @@ public class OBBDownloader : MonoBehaviour
 		WWW www = WWW.LoadFromCacheOrDownload(uri, 0);
 		yield return www;		
 		
-		Application.LoadLevel(nextScene);				
+		// On error the download screen is shown again instead of the next scene.
+		if (www.error != null)
+		{
+			Debug.LogError("wwww error " + www.error);
+			blockUI = false;
+		}
+		else Application.LoadLevel(nextScene);				
 	}
 		
 	/// <summary>

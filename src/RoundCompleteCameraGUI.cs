@@ -88,10 +88,12 @@ public class RoundCompleteCameraGUI : MonoBehaviour
         GUI.DrawTexture(RectCompletedTextLabel, CompletedTextLabelTexture);
 
 
-        // Same pulse as the main menu: width 100% to 110% at 40px a second.
+        // Same pulse as the main menu: width 100% to 110% at 40px a second, on the repaint event
+        // alone, as OnGUI runs for layout and input events too.
+        float pulseStep = Event.current.type == EventType.Repaint ? Time.deltaTime * 40 : 0;
         if (ButtonContinueNW < ButtonContinueOW * targetAspect * 1.1f && direction == 1)
         {
-            ButtonContinueNW += Time.deltaTime * 40;
+            ButtonContinueNW += pulseStep;
             ButtonContinuePosX = (Screen.width / 2) - (ButtonContinueNW / 2);
         }
         else if (ButtonContinueNW >= ButtonContinueOW * targetAspect * 1.1f && direction == 1)
@@ -100,7 +102,7 @@ public class RoundCompleteCameraGUI : MonoBehaviour
         }
         else if (ButtonContinueNW > ButtonContinueOW * targetAspect * 1f && direction == 0)
         {
-            ButtonContinueNW -= Time.deltaTime * 40;
+            ButtonContinueNW -= pulseStep;
             ButtonContinuePosX = (Screen.width / 2) - (ButtonContinueNW / 2);
         }
         else if (ButtonContinueNW <= ButtonContinueOW * targetAspect * 1f && direction == 0)

@@ -32,7 +32,7 @@ public class StarEffect : MonoBehaviour
 	/// </summary>
 	private void Start()
     {		
-		Font STXingkai = (Font)Resources.Load("Fonts/Cookies_Middle.ttf");
+		Font STXingkai = (Font)Resources.Load("Fonts/Cookies_Middle");
 		
 		//assign fonts to texts
 		highScoreTextStyle = new GUIStyle();
@@ -79,8 +79,8 @@ public class StarEffect : MonoBehaviour
         	return;
 		
 		// At 80 px/s and 0.35 alpha/s, after the 1 s destroy delay the label has risen 80 px and
-		// has alpha 0.65.
-		if(target.y> (-1*target.height)) 
+		// has alpha 0.65. It moves on the repaint event alone, once a frame.
+		if(target.y> (-1*target.height) && Event.current.type == EventType.Repaint) 
         {
             target = new Rect(target.x, target.y - (Time.deltaTime * yAnimationSpeed), target.width, target.height);
 			highScoreTextStyle.normal.textColor = new Color(highScoreTextStyle.normal.textColor.r,highScoreTextStyle.normal.textColor.g,highScoreTextStyle.normal.textColor.b,highScoreTextStyle.normal.textColor.a - (Time.deltaTime * alphaAnimationSpeed));
@@ -101,7 +101,7 @@ public class StarEffect : MonoBehaviour
 		//increaes score
 		currentGameHandler.AddExtraScore(extraPointBonus);
 		if(movementScript!=null)
-			movementScript.gameObject.SetActive(true);
+			movementScript.enabled = false;
 		
 	}
 }

@@ -314,7 +314,7 @@ public class StoryHandler : MonoBehaviour
 				
 				// Once set, the loading texture replaces the start button and the pulsing stops.
 				// The 0.2 s delay lets OnGUI draw the loading texture before the load starts.
-				if(loadFirstLevel && !SettingsManager.Instance.TempIsLoadedFromMainMenu)
+				if(loadFirstLevel && !DrawLoadingTextInsteadOfButton && !SettingsManager.Instance.TempIsLoadedFromMainMenu)
 				{
 					DrawLoadingTextInsteadOfButton = true;
 				    StartCoroutine( LoadFirstLevelDelayed() );
