@@ -69,7 +69,7 @@ public class InGameTests : TestScene
 		Assert.DoesNotContain("diedTextTexture", Textures());
 		ThirdPersonControllerAdvanced controller = Player.GetComponent<ThirdPersonControllerAdvanced>();
 		IList coroutines = (IList)typeof(Host).GetField("coroutines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		Assert.Single(coroutines.Cast<object>(), c => Field(c, "owner") == controller);
+		Assert.Single(coroutines.Cast<object>(), c => ReferenceEquals(Field(c, "owner"), controller));
 		Host.Run(2.5f);
 		Assert.Contains("diedTextTexture", Textures());
 		Assert.Equal(new[] { "Restart", "Main Menu" }, Labels().FindAll(l => l == "Continue" || l == "Restart" || l == "Main Menu"));
