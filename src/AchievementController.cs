@@ -507,7 +507,7 @@ public class AchievementController
 				Debug.Log ("AchivementController.CheckAchivements.Perform: " + achivement.ToString ());
 				// LevelsCompleted is cleared on every death, so this needs five completions in a
 				// row without dying.
-				if (LevelsCompleted.Count >= 5) {
+				if (LevelsCompleted.Count >= achivement.NeededValue) {
 					achivement.CurrentValue = achivement.NeededValue;
 					achivement.IsUnlocked = true;
 					achivement.Save();

@@ -243,7 +243,7 @@ public class InGameMenuHandler : MonoBehaviour
 		//SetMainMenuMusic
 		if(CanPlayBackgroundSound)
 		{
-			PlayBackgroundMusic(0);
+			PlayBackgroundMusic(AUDIO_CLIP_BACKGROUND_MUSIC);
 			audio.Play();
 		}
 		
@@ -433,7 +433,7 @@ public class InGameMenuHandler : MonoBehaviour
 		{
 			if(isPaused==false)
 			{
-				PlayBackgroundMusic(1);
+				PlayBackgroundMusic(AUDIO_CLIP_PAUSED_MUSIC);
 				
 				isPaused=true;
 				eraJoyStick.enabled=false;
@@ -452,7 +452,7 @@ public class InGameMenuHandler : MonoBehaviour
 			}
 			else
 			{
-				PlayBackgroundMusic(0);
+				PlayBackgroundMusic(AUDIO_CLIP_BACKGROUND_MUSIC);
 				ResetMenuAnimation();
 			}
 		}
@@ -784,7 +784,7 @@ public class InGameMenuHandler : MonoBehaviour
 	
 	void ButtonClickContinue()
 	{
-		PlayBackgroundMusic(0);
+		PlayBackgroundMusic(AUDIO_CLIP_BACKGROUND_MUSIC);
 		ResetMenuAnimation();
 	}
 	

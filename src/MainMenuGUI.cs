@@ -153,7 +153,7 @@ public class MainMenuGUI : MonoBehaviour
         buttonExitNH = Mathf.FloorToInt(buttonExitOH * targetAspect);
         buttonExitPosX = (Screen.width / 2 - buttonExitNW / 2);
         // Exit goes 10px below the play button at its base height.
-        buttonExitPosY = 5 + headerTextNH + 25 + buttonPlayNH + 10;
+        buttonExitPosY = buttonPlayPosY + buttonPlayNH + 10;
         buttonExitDefaultRect = new Rect(buttonExitPosX, buttonExitPosY, buttonExitNW, buttonExitNH);
 
         buttonSettingsDefaultRect = new Rect(Screen.width - buttonSettingsNW - SettingsButtonPaddingRight, Screen.height - buttonSettingsNW - SettingsButtonPaddingBottom, buttonSettingsNW, buttonSettingsNW);
