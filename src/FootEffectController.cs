@@ -13,7 +13,7 @@ public class FootEffectController : MonoBehaviour {
 		if (IsFootControllerActive)
 		{
 			// The instance is not kept; the prefab must clean itself up.
-			GameObject goInstance = Instantiate(Sparkles02Prefab, transform.position, transform.rotation) as GameObject;
+			Instantiate(Sparkles02Prefab, transform.position, transform.rotation);
 		}
 	}
 
@@ -27,6 +27,6 @@ public class FootEffectController : MonoBehaviour {
 	/// </summary>
 	public void RunLandedEffect()
 	{
-		GameObject goInstance = Instantiate(Sparkles02Prefab, transform.position, transform.rotation) as GameObject;
+		Instantiate(Sparkles02Prefab, transform.position, transform.rotation);
 	}
 }

@@ -272,8 +272,8 @@ public class InGameMenuHandler : MonoBehaviour
 		
 		// targetAspect is the larger of the two scale factors against the 1280x800 design size.
 		// The post button can therefore grow past the design size on one axis.
-		float scalewidth = (float)Screen.width / OriginalDesignedWidth;
-        float scaleheight = (float)Screen.height / OrigianlDesignedHeight;
+		float scalewidth = Screen.width / OriginalDesignedWidth;
+        float scaleheight = Screen.height / OrigianlDesignedHeight;
 		if (scalewidth > scaleheight)
         {
             targetAspect = scalewidth;
@@ -287,16 +287,13 @@ public class InGameMenuHandler : MonoBehaviour
 		PostOnFaceBookButtonTexture_NW=Mathf.FloorToInt(PostOnFaceBookButtonTexture_OW*targetAspect);
 		PostOnFaceBookButtonTexture_NH=Mathf.FloorToInt(PostOnFaceBookButtonTexture_OH*targetAspect);
 		
-		float X_Width=(float)Screen.width-(menuOffsetX+Screen.width/4);
-		float XCoord=(menuOffsetX+(float)Screen.width/4.0f+X_Width/2.0f)-PostOnFaceBookButtonTexture_NW/2.0f;
-		
-		float X_Width2=(float)Screen.width-(menuOffsetX+Screen.width/4);
-		float XCoord2=(menuOffsetX+(float)Screen.width/4.0f+X_Width2/2.0f)-PostOnFaceBookButtonTexture_NW/2.0f;
+		float X_Width=Screen.width-(menuOffsetX+Screen.width/4);
+		float XCoord=(menuOffsetX+Screen.width/4.0f+X_Width/2.0f)-PostOnFaceBookButtonTexture_NW/2.0f;
 		
 		// With a new high score, the "Global Rank" line is drawn in the third rect. The button
 		// then sits under the third rect, not the fourth.
 		Rect_PostOnFaceBookButtonTexture_HighScore=new Rect(XCoord,HUDRoundCompletedRectHighScoretThirth.height+HUDRoundCompletedRectHighScoretThirth.y+10,PostOnFaceBookButtonTexture_NW,PostOnFaceBookButtonTexture_NH);
-		Rect_PostOnFaceBookButtonTexture_Default=new Rect(XCoord2,HUDRoundCompletedRectHighScoreFourth.height+HUDRoundCompletedRectHighScoreFourth.y+10,PostOnFaceBookButtonTexture_NW,PostOnFaceBookButtonTexture_NH);
+		Rect_PostOnFaceBookButtonTexture_Default=new Rect(XCoord,HUDRoundCompletedRectHighScoreFourth.height+HUDRoundCompletedRectHighScoreFourth.y+10,PostOnFaceBookButtonTexture_NW,PostOnFaceBookButtonTexture_NH);
 		
 		StartCoroutine(LoadRankAsync());
 		

@@ -202,8 +202,8 @@ public class OBBDownloader : MonoBehaviour
 		else 
 			targetAspect = ((float)Screen.height/(float)menuBackgroundOH);
 		
-		headerTextNW = Mathf.FloorToInt((float)headerTextOW*targetAspect);
-		headerTextNH = Mathf.FloorToInt((float)headerTextOH*targetAspect);	
+		headerTextNW = Mathf.FloorToInt(headerTextOW*targetAspect);
+		headerTextNH = Mathf.FloorToInt(headerTextOH*targetAspect);	
 		headerPosX = Screen.width/2 - headerTextNW/2;
 		
 		DownLoadButtonNW = DownLoadButtonOW*targetAspect;

@@ -78,7 +78,7 @@ public class ParticleSystemActivator : MonoBehaviour
 		}
 		else 
 		{
-				currentParticleSystem.enableEmission = false;;
+				currentParticleSystem.enableEmission = false;
 		}
 	}
 }

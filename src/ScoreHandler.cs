@@ -118,9 +118,7 @@ public class ScoreHandler
 	private int GetHighScoreDataForLevel(string levelName)
 	{
 		// Gesicherten Score holen
-		int currentHighScore = PlayerPrefs.GetInt( highScorePrefPrefix + levelName, 0);
-		
-		return currentHighScore;
+		return PlayerPrefs.GetInt( highScorePrefPrefix + levelName, 0);
 	}
 	
 	public ScoreObject GetHighScoreForLevel(string levelName)
@@ -134,10 +132,7 @@ public class ScoreHandler
 		}
 		
 		// Nichts gefunden, leere ScoreObjekt zurückgeben
-		
-		ScoreObject tempScore = new ScoreObject();
-			
-		return tempScore;
+		return new ScoreObject();
 	}
 	
 	public void SaveScore(ScoreObject score){

@@ -183,8 +183,7 @@ public class SettingsManager
 		// Noramlisierung
 		LevelName = LevelName.Replace(" ", "");
 		
-		string currentAppStoreFlag = string.Empty;
-		currentAppStoreFlag = "True";
+		string currentAppStoreFlag = "True";
 		
 		return ErasAdventuresHostURL + "?Action=GetScore&UserID=" + GetPlayerID() + "&LevelName=" + LevelName + "&Android=" + currentAppStoreFlag;
 	}
@@ -198,8 +197,7 @@ public class SettingsManager
 		// Noramlisierung
 		LevelName = LevelName.Replace(" ", "");
 		
-		string currentAppStoreFlag = string.Empty;
-		currentAppStoreFlag = "True";
+		string currentAppStoreFlag = "True";
 		
 		return ErasAdventuresHostURL + "?Action=AddScore&UserID=" + GetPlayerID() + "&LevelName=" + LevelName + "&Android=" + currentAppStoreFlag + "&Score=" + Score;
 	}

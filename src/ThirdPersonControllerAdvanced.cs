@@ -532,18 +532,16 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 			// With this flag on, direction always turns gradually at rotateSpeed degrees per
 			// second, e.g. 500 deg/s at 60 fps gives about 8.3 degrees per frame.
 			if(disableLowSpeedRotationControl){				
-				float curSmooth = rotateSpeed;
 				//Slereps the difference between targetDirection and character movement.
-				moveDirection = Vector3.RotateTowards(moveDirection, targetDirection, curSmooth * Mathf.Deg2Rad * Time.deltaTime, 1000);				
+				moveDirection = Vector3.RotateTowards(moveDirection, targetDirection, rotateSpeed * Mathf.Deg2Rad * Time.deltaTime, 1000);				
 				moveDirection = moveDirection.normalized;
 			}else if(moveSpeed < walkSpeed*0.2){
 				//The character can still move a little bit while he is turning, 
 				//this will give a more realistic feeling.
 				moveDirection = targetDirection.normalized;			
 			}else{
-				float curSmooth = rotateSpeed;
 				//Slereps the difference between targetDirection and character movement.
-				moveDirection = Vector3.RotateTowards(moveDirection, targetDirection, curSmooth * Mathf.Deg2Rad * Time.deltaTime, 1000);				
+				moveDirection = Vector3.RotateTowards(moveDirection, targetDirection, rotateSpeed * Mathf.Deg2Rad * Time.deltaTime, 1000);				
 				moveDirection = moveDirection.normalized;
 			}
 		}
@@ -658,7 +656,7 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 			if(CanPlaySoundEffects){
 				eraSoundController.PlayAudioClip(2);
 			}
-			Vector4 firePosition = FirePivotPoint.position;
+			Vector3 firePosition = FirePivotPoint.position;
 			GameObject projectile = Instantiate(FireProjecTile, firePosition, transform.rotation) as GameObject;
 			if(FireStartingProjectile!=null){
 				GameObject fireAsChild = Instantiate(FireStartingProjectile, firePosition, transform.rotation) as GameObject;
@@ -699,7 +697,6 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 		//Pevent jumping too fast after each other		
 		if (CanJump() && Time.time < lastJumpButtonTime + jumpTimeout){ 
 			// Jump to target height
-			CollisionFlags flagCounts = collisionFlags & CollisionFlags.Below;	
 			verticalSpeed = CalculateJumpVerticalSpeed(jumpHeight);
 			SendMessage("DidJump", SendMessageOptions.DontRequireReceiver);
 			if(CanPlaySoundEffects){

@@ -14,7 +14,7 @@ public class UseGravityActivator : MonoBehaviour {
 		foreach (Transform rigidBodyContainer in rigidBodyListContainer) {			
 			// Alle Objekte am Container mit Rigidbody durchlaufen
 			for(int i = 0 ; i < rigidBodyContainer.childCount ; i++){					
-				Transform rigidBodyChildTransform = (Transform) rigidBodyContainer.GetChild(i);
+				Transform rigidBodyChildTransform = rigidBodyContainer.GetChild(i);
 				
 				Rigidbody childRigidBody = (Rigidbody)((rigidBodyChildTransform.gameObject).GetComponent(typeof(Rigidbody)));
 				
@@ -38,7 +38,7 @@ public class UseGravityActivator : MonoBehaviour {
 			foreach (Transform rigidBodyContainer in rigidBodyListContainer) {			
 				// Alle Objekte am Container mit Rigidbody durchlaufen
 				for(int i = 0 ; i < rigidBodyContainer.childCount ; i++){					
-					Transform rigidBodyChildTransform = (Transform) rigidBodyContainer.GetChild(i);
+					Transform rigidBodyChildTransform = rigidBodyContainer.GetChild(i);
 					
 					Rigidbody childRigidBody = (Rigidbody)((rigidBodyChildTransform.gameObject).GetComponent(typeof(Rigidbody)));
 					
