@@ -645,8 +645,7 @@ public class AchievementController
 				(achivement.AchivementType == AchievementType.TooHot) &&
 				(currentEvent == AchivementControllerAction.IsDiedFromLavaEvent)
 				) {
-				// Same rule as TooHigh for lava deaths; the local names reuse the "FromFall"
-				// wording but read the lava list.
+				// Same rule as TooHigh for lava deaths.
 				if ((LevelsFailed.Count >= 5) && (LevelsFailedFromLava.Count >= 5)) {
 					string LevelsFailed1 = LevelsFailed.GetRange (LevelsFailed.Count - 5, 1) [0].SenderActionObject;
 					string LevelsFailed2 = LevelsFailed.GetRange (LevelsFailed.Count - 4, 1) [0].SenderActionObject;
@@ -654,13 +653,13 @@ public class AchievementController
 					string LevelsFailed4 = LevelsFailed.GetRange (LevelsFailed.Count - 2, 1) [0].SenderActionObject;
 					string LevelsFailed5 = LevelsFailed.GetRange (LevelsFailed.Count - 1, 1) [0].SenderActionObject;
 
-					string LevelsFailedFromFall1 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 5, 1) [0].SenderActionObject;
-					string LevelsFailedFromFall2 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 4, 1) [0].SenderActionObject;
-					string LevelsFailedFromFall3 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 3, 1) [0].SenderActionObject;
-					string LevelsFailedFromFall4 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 2, 1) [0].SenderActionObject;
-					string LevelsFailedFromFall5 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 1, 1) [0].SenderActionObject;
+					string LevelsFailedFromLava1 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 5, 1) [0].SenderActionObject;
+					string LevelsFailedFromLava2 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 4, 1) [0].SenderActionObject;
+					string LevelsFailedFromLava3 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 3, 1) [0].SenderActionObject;
+					string LevelsFailedFromLava4 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 2, 1) [0].SenderActionObject;
+					string LevelsFailedFromLava5 = LevelsFailedFromLava.GetRange (LevelsFailedFromLava.Count - 1, 1) [0].SenderActionObject;
 
-					if ((LevelsFailedFromFall5 == LevelsFailed5) && (LevelsFailedFromFall4 == LevelsFailed4) && (LevelsFailedFromFall3 == LevelsFailed3) && (LevelsFailedFromFall2 == LevelsFailed2) && (LevelsFailedFromFall1 == LevelsFailed1)) {
+					if ((LevelsFailedFromLava5 == LevelsFailed5) && (LevelsFailedFromLava4 == LevelsFailed4) && (LevelsFailedFromLava3 == LevelsFailed3) && (LevelsFailedFromLava2 == LevelsFailed2) && (LevelsFailedFromLava1 == LevelsFailed1)) {
 						achivement.CurrentValue = achivement.NeededValue;
 						achivement.IsUnlocked = true;
 						achivement.Save();

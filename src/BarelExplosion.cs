@@ -44,7 +44,7 @@ public class BarelExplosion : MonoBehaviour
 	/// </summary>
 	private void Start()
     {		
-		Font STXingkai = (Font)Resources.Load("Fonts/Cookies_Middle");
+		Font cookiesFont = (Font)Resources.Load("Fonts/Cookies_Middle");
 				
 		//build effect texture
 		if(ExtraEffect!=null)
@@ -56,7 +56,7 @@ public class BarelExplosion : MonoBehaviour
 		//assign fonts to texts
 		highScoreTextStyle = new GUIStyle();
 		highScoreTextStyle.fontSize = 56;
-		highScoreTextStyle.font=STXingkai;		
+		highScoreTextStyle.font=cookiesFont;		
 		highScoreTextStyle.normal.textColor = new Color( 1.0f, 0.47f, 0.03f,1.0f); 
 		highScoreTextStyle.alignment = TextAnchor.MiddleCenter;
 		highScoreTextStyle.stretchWidth  = true;

@@ -23,8 +23,8 @@ public class FacebookUnityPlugin
 		{
 			started = true;
 			Debug.Log("Init Facebook Plugin. AppID: " + appID);
-			AndroidJavaClass playerClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
-			playerClass.CallStatic("Init", appID , permissions, forcedialogauth);
+			AndroidJavaClass pluginClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
+			pluginClass.CallStatic("Init", appID , permissions, forcedialogauth);
 		}
 	}
 	
@@ -33,8 +33,8 @@ public class FacebookUnityPlugin
 		if(started)
 		{
 			Debug.Log("Login Facebook Plugin");
-			AndroidJavaClass playerClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
-			playerClass.CallStatic("Login");
+			AndroidJavaClass pluginClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
+			pluginClass.CallStatic("Login");
 		}
 	}
 
@@ -51,8 +51,8 @@ public class FacebookUnityPlugin
 			catch{}
 
 			Debug.Log("Logout Facebook Plugin");
-			AndroidJavaClass playerClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
-			playerClass.CallStatic("Logout");
+			AndroidJavaClass pluginClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
+			pluginClass.CallStatic("Logout");
 		}
 	}
 
@@ -61,8 +61,8 @@ public class FacebookUnityPlugin
 		if (started)
 		{
 			Debug.Log("PostMessage Facebook Plugin");
-			AndroidJavaClass playerClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
-			playerClass.CallStatic("PostMessage", message);
+			AndroidJavaClass pluginClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
+			pluginClass.CallStatic("PostMessage", message);
 		}
 	}
 
@@ -71,8 +71,8 @@ public class FacebookUnityPlugin
 		if (started)
 		{
 			Debug.Log("PostPhoto Facebook Plugin");
-			AndroidJavaClass playerClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
-			playerClass.CallStatic("PostPhoto", (object) bytes);
+			AndroidJavaClass pluginClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
+			pluginClass.CallStatic("PostPhoto", (object) bytes);
 		}
 	}
 
@@ -84,8 +84,8 @@ public class FacebookUnityPlugin
 		if (started)
 		{
 			Debug.Log("GenericRequest Facebook Plugin. Graph:" + graphPath + ". PArams: " + parameters + ". state: " + state);
-			AndroidJavaClass playerClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
-			playerClass.CallStatic("GenericRequest", graphPath, parameters, state);
+			AndroidJavaClass pluginClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
+			pluginClass.CallStatic("GenericRequest", graphPath, parameters, state);
 		}
 	}
 
@@ -94,8 +94,8 @@ public class FacebookUnityPlugin
 		if (started) 
 		{
 			Debug.Log("GenericRequest Facebook Plugin. Graph:" + graphPath + ". PArams: " + parameters + ". Method: " + method);
-			AndroidJavaClass playerClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
-			playerClass.CallStatic("GenericRequest", graphPath, parameters, method, state);
+			AndroidJavaClass pluginClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
+			pluginClass.CallStatic("GenericRequest", graphPath, parameters, method, state);
 		}
 	}
 
@@ -104,8 +104,8 @@ public class FacebookUnityPlugin
 		if (started)
 		{
 			Debug.Log("ShowDialog Facebook Plugin");
-			AndroidJavaClass playerClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
-			playerClass.CallStatic("ShowDialog", graphPath, parameters);
+			AndroidJavaClass pluginClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
+			pluginClass.CallStatic("ShowDialog", graphPath, parameters);
 		}
 	}
 
@@ -114,8 +114,8 @@ public class FacebookUnityPlugin
 	/// </summary>
 	public static void EnableLog()
 	{
-		AndroidJavaClass playerClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
-		playerClass.CallStatic("EnableLog");
+		AndroidJavaClass pluginClass = new AndroidJavaClass("com.platoevolved.socialpluginunity.FacebookUnityPlugin");
+		pluginClass.CallStatic("EnableLog");
 	}
 
 	/// <summary>

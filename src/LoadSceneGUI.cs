@@ -66,11 +66,11 @@ public class LoadSceneGUI : MonoBehaviour {
 
         // Takes 40% off each side; the smaller result becomes the square's edge, so 1280x800 gives
         // min(768, 480) = 480.
-        float heightGap = ((Screen.width * 40f) / 100f);
-        float widthGap = ((Screen.height * 40f) / 100f);
+        float widthGap = ((Screen.width * 40f) / 100f);
+        float heightGap = ((Screen.height * 40f) / 100f);
 
-        float proposedWidth = Screen.width - heightGap;
-        float proposedHeight = Screen.height - widthGap;
+        float proposedWidth = Screen.width - widthGap;
+        float proposedHeight = Screen.height - heightGap;
 
         float radius = 0;
         if (proposedWidth >= proposedHeight)

@@ -9,7 +9,7 @@ public class MainMenuGUI : MonoBehaviour
 {
 	
     #region Enable/Disable buttons
-    private bool IsGooglePlusButtonEnabled{
+    private bool IsHowToButtonEnabled{
 		get{
 			if (SettingsManager.Instance.GetCurrentGameVersion() == GameVersion.XMAS) {
 				return false;
@@ -229,8 +229,8 @@ public class MainMenuGUI : MonoBehaviour
         }
         #endregion
 
-        #region Add GooglePlusButton
-        if (IsGooglePlusButtonEnabled)
+        #region Add HowToButton
+        if (IsHowToButtonEnabled)
         {
             GUI.DrawTexture(buttonHowToDefaultRect, ButtonHowToTexture);
         }
@@ -267,9 +267,9 @@ public class MainMenuGUI : MonoBehaviour
             }
             else if (buttonHowToDefaultRect.Contains(mousePos))
             {
-                if (IsGooglePlusButtonEnabled)
+                if (IsHowToButtonEnabled)
                 {
-                    clickGameCenter();
+                    clickHowTo();
                 }
             }
         }
@@ -322,9 +322,9 @@ public class MainMenuGUI : MonoBehaviour
                         else if (buttonHowToDefaultRect.Contains(new Vector2(touch.position.x,
                                         Screen.height - touch.position.y)))
                         {
-                            if (IsGooglePlusButtonEnabled)
+                            if (IsHowToButtonEnabled)
                             {
-                                clickGameCenter();
+                                clickHowTo();
                             }
                             return;
                         }
@@ -391,7 +391,7 @@ public class MainMenuGUI : MonoBehaviour
         }
     }
 
-    void clickGameCenter()
+    void clickHowTo()
     {
         if (!loadLevelClicked)
         {

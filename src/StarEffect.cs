@@ -32,12 +32,12 @@ public class StarEffect : MonoBehaviour
 	/// </summary>
 	private void Start()
     {		
-		Font STXingkai = (Font)Resources.Load("Fonts/Cookies_Middle");
+		Font cookiesFont = (Font)Resources.Load("Fonts/Cookies_Middle");
 		
 		//assign fonts to texts
 		highScoreTextStyle = new GUIStyle();
 		highScoreTextStyle.fontSize = 56;
-		highScoreTextStyle.font=STXingkai;		
+		highScoreTextStyle.font=cookiesFont;		
 		highScoreTextStyle.normal.textColor = new Color( 1.0f, 0.47f, 0.03f,1.0f); 
 		highScoreTextStyle.alignment = TextAnchor.MiddleCenter;
 		highScoreTextStyle.stretchWidth  = true;
