@@ -132,20 +132,20 @@ public class GameEndingController : MonoBehaviour
 		// Requires an object tagged Player that has the controller and joystick scripts; only the
 		// second joystick script is optional.
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
-		ThirdPersonControllerAdvanced script    = (ThirdPersonControllerAdvanced) player.GetComponent(typeof(ThirdPersonControllerAdvanced));
+		ThirdPersonControllerAdvanced playerController = (ThirdPersonControllerAdvanced) player.GetComponent(typeof(ThirdPersonControllerAdvanced));
 		JoyStickController joyStickScript       = (JoyStickController) player.GetComponent(typeof(JoyStickController));
-		AAJoyStickController aajoyStik          = (AAJoyStickController) player.GetComponent(typeof(AAJoyStickController));
+		AAJoyStickController aaJoyStick         = (AAJoyStickController) player.GetComponent(typeof(AAJoyStickController));
 		
 		// Switch the player to idle before disabling control so the player does not freeze
 		// mid-run.
-		script.animation.CrossFade(script.idleAnimation.name);
-		script.enabled = false;
+		playerController.animation.CrossFade(playerController.idleAnimation.name);
+		playerController.enabled = false;
 		
 		joyStickScript.enabled = false;
 
-		if (aajoyStik != null)
+		if (aaJoyStick != null)
 		{
-			aajoyStik.enabled  = false;
+			aaJoyStick.enabled  = false;
 		}
 		
 		currentCameraGameHandler.notifyHandlerFromExtraTime(100);
@@ -163,15 +163,15 @@ public class GameEndingController : MonoBehaviour
 		yield return new WaitForSeconds(SettingsStoryEnding.WaitToStartFogAnimation);
 
 		// Requires a FogAnimationController on the main camera.
-		FogAnimationController _fogController = (FogAnimationController) Camera.main.GetComponent(typeof(FogAnimationController));
-		_fogController.enabled = true;
+		FogAnimationController fogController = (FogAnimationController) Camera.main.GetComponent(typeof(FogAnimationController));
+		fogController.enabled = true;
 	}
 
 	IEnumerator		FinalEndingEraAnimationTimed(GameObject era)
 	{
 		yield return new WaitForSeconds(SettingsStoryEnding.WaitToStartEraAnimation);
-		FinalEndingEraAnimator script = (FinalEndingEraAnimator) era.GetComponent(typeof(FinalEndingEraAnimator));
-		script.enabled = true;
+		FinalEndingEraAnimator eraAnimator = (FinalEndingEraAnimator) era.GetComponent(typeof(FinalEndingEraAnimator));
+		eraAnimator.enabled = true;
 	}
 
 	IEnumerator 	EndFinalGameTimed()

@@ -41,11 +41,11 @@ public class HillBoxDistroy : MonoBehaviour
 				foreach(Transform t in objectsToDistroy)
 				{
 					// Objects with a BarelExplosion explode instead of being removed outright.
-					BarelExplosion el = t.GetComponent(typeof(BarelExplosion)) as BarelExplosion;
+					BarelExplosion explosion = t.GetComponent(typeof(BarelExplosion)) as BarelExplosion;
 					
-					if(el != null)
+					if(explosion != null)
 					{
-						el.Explode();
+						explosion.Explode();
 					}
 					else
 					{

@@ -82,7 +82,7 @@ public class InGameMenuHandler : MonoBehaviour
 	private Rect HUDRoundCompletedRectMain;
 	private Rect HUDRoundCompletedRectHighScore;
 	private Rect HUDRoundCompletedRectHighScoreSecond;
-	private Rect HUDRoundCompletedRectHighScoretThirth;
+	private Rect HUDRoundCompletedRectHighScoreThird;
 	private Rect HUDRoundCompletedRectHighScoreFourth;
 	
 	private AAJoyStickController eraJoyStick;
@@ -237,8 +237,8 @@ public class InGameMenuHandler : MonoBehaviour
 		HUDRoundCompletedRectMain=new Rect(HUDRoundCompletedRectPosXMain,10,256,128);
 		HUDRoundCompletedRectHighScore=new Rect(HUDRoundCompletedRectPosXHighScoreTitle,HUDRoundCompletedRectMain.y+HUDRoundCompletedRectMain.height,128,32);
 		HUDRoundCompletedRectHighScoreSecond=new Rect(HUDRoundCompletedRectPosXHighScoreTitle,HUDRoundCompletedRectHighScore.y+HUDRoundCompletedRectHighScore.height,128,32);
-        HUDRoundCompletedRectHighScoretThirth = new Rect(HUDRoundCompletedRectPosXHighScoreTitle, HUDRoundCompletedRectHighScoreSecond.y + HUDRoundCompletedRectHighScoreSecond.height, 128, 32);
-		HUDRoundCompletedRectHighScoreFourth = new Rect(HUDRoundCompletedRectPosXHighScoreTitle, HUDRoundCompletedRectHighScoretThirth.y + HUDRoundCompletedRectHighScoretThirth.height, 128, 32);
+        HUDRoundCompletedRectHighScoreThird = new Rect(HUDRoundCompletedRectPosXHighScoreTitle, HUDRoundCompletedRectHighScoreSecond.y + HUDRoundCompletedRectHighScoreSecond.height, 128, 32);
+		HUDRoundCompletedRectHighScoreFourth = new Rect(HUDRoundCompletedRectPosXHighScoreTitle, HUDRoundCompletedRectHighScoreThird.y + HUDRoundCompletedRectHighScoreThird.height, 128, 32);
 		
 		//SetMainMenuMusic
 		if(CanPlayBackgroundSound)
@@ -292,7 +292,7 @@ public class InGameMenuHandler : MonoBehaviour
 		
 		// With a new high score, the "Global Rank" line is drawn in the third rect. The button
 		// then sits under the third rect, not the fourth.
-		Rect_PostOnFaceBookButtonTexture_HighScore=new Rect(XCoord,HUDRoundCompletedRectHighScoretThirth.height+HUDRoundCompletedRectHighScoretThirth.y+10,PostOnFaceBookButtonTexture_NW,PostOnFaceBookButtonTexture_NH);
+		Rect_PostOnFaceBookButtonTexture_HighScore=new Rect(XCoord,HUDRoundCompletedRectHighScoreThird.height+HUDRoundCompletedRectHighScoreThird.y+10,PostOnFaceBookButtonTexture_NW,PostOnFaceBookButtonTexture_NH);
 		Rect_PostOnFaceBookButtonTexture_Default=new Rect(XCoord,HUDRoundCompletedRectHighScoreFourth.height+HUDRoundCompletedRectHighScoreFourth.y+10,PostOnFaceBookButtonTexture_NW,PostOnFaceBookButtonTexture_NH);
 		
 		StartCoroutine(LoadRankAsync());
@@ -556,11 +556,11 @@ public class InGameMenuHandler : MonoBehaviour
 	}
 	
 	
-	void PlayBackgroundMusic(int AUDIO_CLIP)
+	void PlayBackgroundMusic(int audioClip)
 	{
 		// Index 1 means pause, which only stops the music. Any other index picks from
 		// backgroundMusicClips and must be within that array.
-		if(AUDIO_CLIP==AUDIO_CLIP_PAUSED_MUSIC)
+		if(audioClip==AUDIO_CLIP_PAUSED_MUSIC)
 		{
 			audio.Stop();
 			return;
@@ -569,7 +569,7 @@ public class InGameMenuHandler : MonoBehaviour
 		if(CanPlayBackgroundSound)
 		{
 			audio.Stop();
-			audio.clip=backgroundMusicClips[AUDIO_CLIP];
+			audio.clip=backgroundMusicClips[audioClip];
 			audio.Play();
 		}
 		
@@ -631,21 +631,21 @@ public class InGameMenuHandler : MonoBehaviour
 		
 		
 		BarelExplosion[] barelObjectsAll=(BarelExplosion[])FindObjectsOfType(typeof(BarelExplosion));
-		List<AchivementAction<BarelExplosion>> barelObjects_new=new List<AchivementAction<BarelExplosion>>();
+		List<AchivementAction<BarelExplosion>> barelActions=new List<AchivementAction<BarelExplosion>>();
 		foreach(BarelExplosion barel in barelObjectsAll)
 		{
-			barelObjects_new.Add(new AchivementAction<BarelExplosion>(barel,Time.time));
+			barelActions.Add(new AchivementAction<BarelExplosion>(barel,Time.time));
 		}
 		
 		
-		List<AchivementAction<ChestParticles>> levelChests_new=new List<AchivementAction<ChestParticles>>();
+		List<AchivementAction<ChestParticles>> chestActions=new List<AchivementAction<ChestParticles>>();
 		foreach(ChestParticles chest in levelChests)
 		{
-			levelChests_new.Add(new AchivementAction<ChestParticles>(chest,Time.time));
+			chestActions.Add(new AchivementAction<ChestParticles>(chest,Time.time));
 		}
 		
 		
-		AchievementController.Instance.LoadLevel(Application.loadedLevelName,barelObjects_new,levelChests_new);
+		AchievementController.Instance.LoadLevel(Application.loadedLevelName,barelActions,chestActions);
 	}
 	
 	
@@ -864,7 +864,7 @@ public class InGameMenuHandler : MonoBehaviour
 			{
 				GUI.Label(HUDRoundCompletedRectHighScore,"New Highscore",highScoreEndingTextStyle);
 				GUI.Label(HUDRoundCompletedRectHighScoreSecond,currentScore.HighScore.ToString(),highScoreEndingContentTextStyle);
-				GUI.Label(HUDRoundCompletedRectHighScoretThirth, "Global Rank: #" + current_rank_string, highScoreEndingTextStyleSmall);
+				GUI.Label(HUDRoundCompletedRectHighScoreThird, "Global Rank: #" + current_rank_string, highScoreEndingTextStyleSmall);
 			}
 			else
 			{
@@ -877,7 +877,7 @@ public class InGameMenuHandler : MonoBehaviour
 				else
 					Debug.LogWarning("Wrong Variables Recieved");
 				if(highScoreEndingTextStyle!=null)
-				GUI.Label(HUDRoundCompletedRectHighScoretThirth,"Highscore: "+currentScore.HighScore.ToString(),highScoreEndingTextStyle);
+				GUI.Label(HUDRoundCompletedRectHighScoreThird,"Highscore: "+currentScore.HighScore.ToString(),highScoreEndingTextStyle);
 				else
 					Debug.LogWarning("Wrong Variables Recieved");
 				GUI.Label(HUDRoundCompletedRectHighScoreFourth, "Global Rank: #" + current_rank_string, highScoreEndingTextStyleSmall);

@@ -18,7 +18,7 @@ public class OBBDownloader : MonoBehaviour
 	private float targetAspect;
 	private Rect labelDownloadInfoRect;
 	private Rect labelDownloadWaitingRect;
-	private bool _downloadStarted;
+	private bool _downloadButtonClicked;
 	private bool _downloadBegin;	
 	public string DownloadRequiredString=string.Empty;
 	public string DownloadWaitingString=string.Empty;
@@ -57,7 +57,7 @@ public class OBBDownloader : MonoBehaviour
 		// No input is taken while an existing expansion is loading.
 		if(blockUI) return;
 		
-		if (_downloadStarted)
+		if (_downloadButtonClicked)
 			return;
 		
 		if (Input.GetMouseButtonDown (0))
@@ -65,7 +65,7 @@ public class OBBDownloader : MonoBehaviour
 			// Input y points up and GUI y points down, hence the flip.
 			mousePos = new Vector2(Input.mousePosition.x,Screen.height-Input.mousePosition.y);
         	if(DownloadButtonRect.Contains(mousePos))
-				_downloadStarted = true;
+				_downloadButtonClicked = true;
         }
 		
 		if (Input.touchCount > 0)
@@ -85,7 +85,7 @@ public class OBBDownloader : MonoBehaviour
 						mousePos = new Vector2(touch.position.x, Screen.height - touch.position.y);
 						if(DownloadButtonRect.Contains(mousePos))
 						{
-							_downloadStarted = true;
+							_downloadButtonClicked = true;
 							return;
 						}
 						else
@@ -131,7 +131,7 @@ public class OBBDownloader : MonoBehaviour
 		}
 
 		// _downloadBegin ensures FetchOBB is called once per button press session.
-		if (_downloadStarted && !_downloadBegin && mainPath == null )
+		if (_downloadButtonClicked && !_downloadBegin && mainPath == null )
 		{
 			_downloadBegin = true;
 			Debug.LogWarning("OnGUI: Main exp. NOT found, calling fetch OBB and load level");
@@ -162,8 +162,8 @@ public class OBBDownloader : MonoBehaviour
 		
 	/// <summary>
 	/// Polls every 0.5 s with no timeout until the main OBB exists. Two instances can be running;
-	/// downloadStarted, which is separate from the button flag _downloadStarted, lets only the
-	/// first one load.
+	/// downloadStarted, which is separate from the button flag _downloadButtonClicked, lets only
+	/// the first one load.
 	/// </summary>
 	protected IEnumerator CoroutineLoadLevel()
 	{		

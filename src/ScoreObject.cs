@@ -3,7 +3,7 @@ using UnityEngine;
 public class ScoreObject
 {
 	private string _levelName;
-	private int _score = 0;
+	private int _highScore = 0;
 	private int _currentScore = 0;
 
 	public ScoreObject ()
@@ -14,7 +14,7 @@ public class ScoreObject
 	public ScoreObject(string currentLevelName, int currentHighScore)
 	{
 		_levelName = currentLevelName;
-		_score = currentHighScore;
+		_highScore = currentHighScore;
 	}
 	
 	public string LevelName{
@@ -23,8 +23,8 @@ public class ScoreObject
 	}
 	
 	public int HighScore{
-		set{_score = value;}
-		get{return _score;}
+		set{_highScore = value;}
+		get{return _highScore;}
 	}
 	
 	public int CurrentScore{

@@ -308,15 +308,15 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 			Input.ResetInputAxes();
 		}
  
-		bool jumpVar=false;
+		bool isJumpPadPressed=false;
 		if(joyStick!=null){
-			jumpVar	= joyStick.getIsJump();
+			isJumpPadPressed	= joyStick.getIsJump();
 		}
  
 		if (joyStick!=null){
 			// Only the press time is stored here; ApplyJumping jumps if grounded within
 			// jumpTimeout of it, so a press just before landing still counts.
-			if (Input.GetButtonDown ("Jump") || jumpVar)
+			if (Input.GetButtonDown ("Jump") || isJumpPadPressed)
 			{
 				lastJumpButtonTime = Time.time;
 				if(SettingsManager.Instance.GetCurrentGameVersion() != GameVersion.XMAS){
@@ -551,22 +551,22 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
 		float smoothing = speedSmoothing * Time.deltaTime;
 		// Input magnitude from 0 upward scales the chosen speed, so a half-pushed stick gives half
 		// speed.
-		float tS = targetDirection.magnitude;
+		float targetSpeed = targetDirection.magnitude;
  
  
 			_characterState = CharacterState.Idle;
 			
 			// Pick speed modifier
 			if(Input.GetKey (KeyCode.LeftShift) ||  Input.GetKey (KeyCode.RightShift)){
-				tS *= runSpeed;
+				targetSpeed *= runSpeed;
 				_characterState = CharacterState.Running;
 			}			
 			else if(Time.time - trotAfterSeconds > walkTimeStart){
-				tS *= trotSpeed;
+				targetSpeed *= trotSpeed;
 				_characterState = CharacterState.Trotting;
 			}
 			else{
-				tS *= walkSpeed;
+				targetSpeed *= walkSpeed;
 				_characterState = CharacterState.Walking;
 			}			
  
@@ -582,10 +582,10 @@ public class ThirdPersonControllerAdvanced : MonoBehaviour {
  
  
 			// Lerp the speed of the character.
-		if(moveSpeed <= 0.1 && tS < moveSpeed){
+		if(moveSpeed <= 0.1 && targetSpeed < moveSpeed){
 			moveSpeed = 0;
 		}else{
-				moveSpeed = Mathf.Lerp(moveSpeed, tS, smoothing);
+				moveSpeed = Mathf.Lerp(moveSpeed, targetSpeed, smoothing);
 		}
  
  
