@@ -396,18 +396,18 @@ public class AchievementController
 				// "no previous time".
 				if (ObjectsExploded.Count >= 2) {
 					float time = 0;
-					foreach (AchivementAction<BarelExplosion> objectsExploded in ObjectsExploded) {
+					foreach (AchivementAction<BarelExplosion> objectExploded in ObjectsExploded) {
 						// A match inside the loop does not break, so a second close pair in the
 						// same call publishes again.
 						if (time == 0) {
-							time = objectsExploded.TimeOfAction;
-						} else if (Mathf.Abs (objectsExploded.TimeOfAction - time) < 1f) {
+							time = objectExploded.TimeOfAction;
+						} else if (Mathf.Abs (objectExploded.TimeOfAction - time) < 1f) {
 							achivement.IsUnlocked = true;
 							achivement.CurrentValue = achivement.NeededValue;
 							achivement.Save();
 							PublishAchivement (achivement);
 						} else {
-							time = objectsExploded.TimeOfAction; 
+							time = objectExploded.TimeOfAction; 
 						}
 					}
 				}
